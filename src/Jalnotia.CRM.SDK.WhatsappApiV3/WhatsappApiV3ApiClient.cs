@@ -13,9 +13,9 @@ namespace Jalnotia.CRM.SDK.WhatsappApiV3
     interface IWhatsappApiV3ApiClient
     {
         Task<SendResultModel> SendMessage(SendWhatsappMessage model);
-        Task<SendResultModel> SendMedia(SendWhatsappMediaMessageModel model);
-        Task<SendResultModel> SendTemplate(SendWhatsappTemplateModel model);
-        Task<StatusResultModel> GetStatus(GetWhatsappStatusModel model);
+        Task<SendResultModel> SendMedia(SendWhatsappMediaMessage model);
+        Task<SendTemplateResultModel> SendTemplate(SendWhatsappTemplateModel model);
+        Task<StateModel> GetStatus(GetWhatsappStatusModel model);
         Task<bool> ArchiveChat(ArchiveChat model);
         Task<List<Message>> GetMessagesSince(GetMessagesSinceModel model);
         Task<ContactQueryResult> AllowedToSend(AllowedToSendModel model);
@@ -25,7 +25,7 @@ namespace Jalnotia.CRM.SDK.WhatsappApiV3
         Task<bool> DeleteNewsletter(DeleteNewsletterModel model);
     }
 
-    public class WhatsappApiV3ApiClient : Core.ApiGenerator.Client.WebApiClient, IWhatsappApiV3ApiClient
+    public class WhatsappApiV3ApiClient : Helpers.WebApiSDKClient, IWhatsappApiV3ApiClient
     {
         public WhatsappApiV3ApiClient(string url) : base(url + "api/v3.0/CRMApi/Whatsapp") { }
 
@@ -39,19 +39,19 @@ namespace Jalnotia.CRM.SDK.WhatsappApiV3
             return await ExecuteMethod<SendResultModel>(model, "SendMessage");
         }
 
-        public async Task<SendResultModel> SendMedia(SendWhatsappMediaMessageModel model)
+        public async Task<SendResultModel> SendMedia(SendWhatsappMediaMessage model)
         {
             return await ExecuteMethod<SendResultModel>(model, "SendMedia");
         }
 
-        public async Task<SendResultModel> SendTemplate(SendWhatsappTemplateModel model)
+        public async Task<SendTemplateResultModel> SendTemplate(SendWhatsappTemplateModel model)
         {
-            return await ExecuteMethod<SendResultModel>(model, "SendTemplate");
+            return await ExecuteMethod<SendTemplateResultModel>(model, "SendTemplate");
         }
 
-        public async Task<StatusResultModel> GetStatus(GetWhatsappStatusModel model)
+        public async Task<StateModel> GetStatus(GetWhatsappStatusModel model)
         {
-            return await ExecuteMethod<StatusResultModel>(model, "GetStatus");
+            return await ExecuteMethod<StateModel>(model, "GetStatus");
         }
 
         public async Task<bool> ArchiveChat(ArchiveChat model)

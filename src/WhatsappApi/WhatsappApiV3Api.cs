@@ -1,5 +1,5 @@
 using Jalnotia.CRM.SDK.WhatsappApiV3.Models;
-using Jalnotia.Core.ApiGenerator.Client;
+using Jalnotia.CRM.SDK.Helpers;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -8,7 +8,7 @@ namespace Jalnotia.CRM.SDK.WhatsappApiV3.WhatsappApiV3Api
 {
     // WARNING! Generated code, do not edit
     #region WhatsappApiV3ApiClient
-    public class WhatsappApiV3ApiClient: WebApiClient, IWhatsappApiV3ApiClient
+    public class WhatsappApiV3ApiClient: WebApiSDKClient, IWhatsappApiV3ApiClient
 {
 private const String BaseUrl = @"api/v3.0/CRMApi/Whatsapp";
 

@@ -1,10 +1,39 @@
 using Jalnotia.CRM.SDK.Helpers;
 using System.Collections.Generic;
 using System.Net.Http;
+using System.Threading.Tasks;
 using Newtonsoft.Json;
 
 namespace Jalnotia.CRM.SDK.ApiClient.SMS
 {
+    public class SMSApiClient : WebApiSDKClient
+    {
+        public SMSApiClient(string url, string apikey) : base(url + "api/v3.0/CRMApi/SMS")
+        {
+            Client.DefaultRequestHeaders.Add("ApiKey", apikey);
+        }
+
+        public async Task<bool> SendSms(SendSmsModel model)
+        {
+            return await ExecuteMethod<bool>(model, "SendSms");
+        }
+
+        public async Task<bool> SendSmsTemplate(SendSmsTemplateModel model)
+        {
+            return await ExecuteMethod<bool>(model, "SendSmsTemplate");
+        }
+
+        public async Task<SMSTemplateModel> CreateSMSTemplate(SMSTemplateModel model)
+        {
+            return await ExecuteMethod<SMSTemplateModel>(model, "CreateSMSTemplate");
+        }
+    }
+
+    public class SendSMSInformation
+    {
+        public string number { get; set; }
+    }
+
     public class SendSmsModel
     {
         public string message { get; set; }
