@@ -89,7 +89,7 @@ namespace Jalnotia.CRM.Stubs
             }
             if (path.StartsWith("media/"))
             {
-                var media = messages.FirstOrDefault(m => m.HasMedia && m.MessageID == path.Substring(6))?.Media;
+                var media = Media(path.Substring(6));
                 if (media == null) response.StatusCode = 404;
                 else
                 {
@@ -190,7 +190,7 @@ namespace Jalnotia.CRM.Stubs
                     return newsletters.RemoveAll(n => n.ID == deleteId && n.SentDate == null) > 0;
                 case "Whatsapp/GetMediaUrl":
                     var id = (string)query["messageId"];
-                    return messages.Any(m => m.HasMedia && m.MessageID == id)
+                    return Media(id) != null
                         ? new Old.MessagesRoot<string> { Success = true, Data = host + "media/" + id, MessageID = id }
                         : new Old.MessagesRoot<string> { MessageID = id, Message = $"No media for message {id}" };
                 case "Whatsapp/CreateGroup":
@@ -227,6 +227,11 @@ namespace Jalnotia.CRM.Stubs
 
         List<WhatsAppTemplate> Templates(int instanceId) =>
             seed.Templates.Where(t => t.WhatsappTemplateInstanceLinks.Any(l => l.WhatsappInstanceID == instanceId)).ToList();
+
+        ChatMedia Media(string messageId)
+        {
+            lock (this) return messages.FirstOrDefault(m => m.HasMedia && m.MessageID == messageId)?.Media;
+        }
 
         Automation Automation(int id) =>
             seed.Automations.FirstOrDefault(a => a.ID == id) ?? throw new BadRequest($"Unknown automation {id}");
