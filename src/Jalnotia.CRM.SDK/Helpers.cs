@@ -165,7 +165,6 @@ namespace Jalnotia.CRM.SDK.Helpers
 
                 System.Console.WriteLine("Posting to " + RestUrl + "/" + method + "/");
 
-                System.Console.WriteLine("With Data : "+Serialize(parameter));
                 var response = await PostAsync(RestUrl + "/" + method + "/", new StringContent(Serialize(parameter), System.Text.Encoding.UTF8, "application/json"));
 
                 return await Validate(response);

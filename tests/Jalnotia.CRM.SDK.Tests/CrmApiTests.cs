@@ -58,12 +58,17 @@ namespace Jalnotia.CRM.SDK.Tests
         [Fact]
         public async Task SendsMedia()
         {
+            var console = new System.IO.StringWriter();
+            var stdout = Console.Out;
+            Console.SetOut(console);
             var sent = await crm.WhatsappClient.SendMedia(new SendWhatsappMediaMessage
             {
                 To = "27820000002", Message = "Invoice", InstanceID = 1, AttachmentName = "invoice.txt", AttachmentMimetype = "text/plain", AttachmentBase64 = "SW52b2ljZSAx"
             });
+            Console.SetOut(stdout);
 
             Assert.True(sent.Success);
+            Assert.DoesNotContain("SW52b2ljZSAx", console.ToString());
             var message = Assert.Single(await MessagesTo("27820000002"));
             Assert.Equal((sent.MessageID, "text/plain", "SW52b2ljZSAx"), (message.MessageID, message.Media.MimeType, message.Media.Data));
         }
