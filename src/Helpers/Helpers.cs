@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Net;
 using Newtonsoft.Json;
 using System.Net.Http;
@@ -39,9 +38,9 @@ namespace Jalnotia.CRM.SDK.Helpers
         /// <param name="rootUrl">The root URL.</param>
         protected WebApiSDKClient(string rootUrl)
         {
-            var client = new HttpClientHandler();
-            client.ClientCertificateOptions = ClientCertificateOption.Manual;
-            Client = new HttpClient(client);
+            var handler = new HttpClientHandler();
+            handler.ClientCertificateOptions = ClientCertificateOption.Manual;
+            Client = new HttpClient(handler);
 
             RestUrl = rootUrl;
             Client.Timeout = TimeSpan.FromSeconds(30);
@@ -66,7 +65,7 @@ namespace Jalnotia.CRM.SDK.Helpers
         private async Task<string> Validate(HttpResponseMessage response)
         {
 
-            var r = await response.Content.ReadAsStringAsync();
+            var content = await response.Content.ReadAsStringAsync();
 
             switch (response.StatusCode)
             {
@@ -77,7 +76,7 @@ namespace Jalnotia.CRM.SDK.Helpers
                     }
 
                 case HttpStatusCode.BadRequest:
-                    throw new ConnectionException(Deserialize<ValidationErrors>(r).Errors[0]);
+                    throw new ConnectionException(Deserialize<ValidationErrors>(content).Errors[0]);
 
                 case HttpStatusCode.InternalServerError:
                     throw new ConnectionException("Server error occured");
@@ -86,7 +85,7 @@ namespace Jalnotia.CRM.SDK.Helpers
                     throw new ConnectionException($"Communication Error Occured {response.StatusCode}");
             }
 
-            return r;
+            return content;
         }
 
         /// <summary>
@@ -97,8 +96,6 @@ namespace Jalnotia.CRM.SDK.Helpers
         protected async Task ExecuteMethod(object parameter = null, [CallerMemberName] string method = "")
         {
             await PostAsync(parameter, method);
-
-            return;
         }
 
         /// <summary>
@@ -124,21 +121,16 @@ namespace Jalnotia.CRM.SDK.Helpers
         /// <returns></returns>
         protected async Task<T> ExecuteGETMethod<T>(object parameter = null, [CallerMemberName] string method = "")
         {
-            var urlParams = "";
-
-            var urlparams = HttpUtility.ParseQueryString(string.Empty);
+            var query = HttpUtility.ParseQueryString(string.Empty);
             if(parameter != null)
             {
-                var props = parameter.GetType().GetProperties().ToList();
-
-                foreach (PropertyInfo p in props)
+                foreach (PropertyInfo p in parameter.GetType().GetProperties())
                 {
-                    var value = $"{p.GetValue(parameter)}";
-                    urlparams[p.Name] = value;
+                    query[p.Name] = $"{p.GetValue(parameter)}";
                 }
             }
 
-            urlParams = urlparams.ToString();
+            var urlParams = query.ToString();
 
             if (urlParams != "")
             {
