@@ -84,13 +84,13 @@ namespace Jalnotia.CRM.Stubs
             var response = context.Response;
             if (key == null || context.Request.Headers["ApiKey"] != key)
             {
-                response.StatusCode = 401;
+                response.StatusCode = StatusCodes.Status401Unauthorized;
                 return;
             }
             if (path.StartsWith("media/"))
             {
                 var media = Media(path.Substring(6));
-                if (media == null) response.StatusCode = 404;
+                if (media == null) response.StatusCode = StatusCodes.Status404NotFound;
                 else
                 {
                     response.ContentType = media.MimeType;
@@ -107,12 +107,12 @@ namespace Jalnotia.CRM.Stubs
             }
             catch (BadRequest e)
             {
-                response.StatusCode = 400;
+                response.StatusCode = StatusCodes.Status400BadRequest;
                 answer = new { Errors = new[] { e.Message } };
             }
             if (answer == null)
             {
-                response.StatusCode = 404;
+                response.StatusCode = StatusCodes.Status404NotFound;
                 return;
             }
             response.ContentType = "application/json";
@@ -138,7 +138,7 @@ namespace Jalnotia.CRM.Stubs
                         ?? throw new BadRequest($"Unknown template {query["templatename"]}");
                     var names = Placeholder.Matches(template.RAWTemplate).Select(m => m.Groups[1].Value).Distinct().ToArray();
                     return new WhatsappParameters { ParamaterNames = names, TemplateBody = template.RAWTemplate };
-                case "Whatsapp/DefineAutomation": return new JsonResult { Value = Automation(int.Parse(query["automationid"])), StatusCode = 200 };
+                case "Whatsapp/DefineAutomation": return new JsonResult { Value = Automation(int.Parse(query["automationid"])), StatusCode = StatusCodes.Status200OK };
                 case "Whatsapp/StartAutomation":
                     var start = In<StartAutomationModel>();
                     return SendTemplate(start.To, Automation(start.AutomationID).Template, start.Parameters, Guid.NewGuid());
